@@ -98,7 +98,7 @@ public class FinishedState : MonoBehaviour, AdManager.AdManagerVideoCallbacks
 		}
 		else 
 		{
-			InterstitialAdController.watchedFailedDoubleCoinsVideoAd = false;
+			InterstitialAdController.watchedFailedDoubleCoinsVideoAd = true;
 		}
 
 		yield return null;

@@ -1,0 +1,64 @@
+using UnityEngine;
+
+/// <summary>
+/// Child of a DestructibleObstacle; when the obstacle breaks, counts the box and pays its coins
+/// into the run's money counter.
+/// </summary>
+public class ObstacleReward : MonoBehaviour
+{
+    /// <summary>
+    /// Set by BoxTask and MoneyCounter in their Awake.
+    /// </summary>
+    public static BoxTask boxTask;
+    public static MoneyCounter moneyCounter;
+
+    private DestructibleObstacle obstacle;
+
+    private bool isInitialized;
+
+    // The obstacle is found while this is still its child: DestroySelf detaches the reward before
+    // calling Initialize. Its reward is read only then, so a value set after load still counts.
+    private void Awake()
+    {
+        FindObstacle();
+    }
+
+    private void Start()
+    {
+        FindObstacle();
+    }
+
+    private void FindObstacle()
+    {
+        if (obstacle == null)
+        {
+            obstacle = GetComponentInParent<DestructibleObstacle>();
+        }
+    }
+
+    /// <summary>
+    /// Called once the obstacle breaks.
+    /// </summary>
+    public void Initialize()
+    {
+        if (isInitialized)
+        {
+            return;
+        }
+
+        isInitialized = true;
+
+        FindObstacle();
+
+        if (boxTask != null)
+        {
+            boxTask.BoxDestroyed();
+        }
+
+        // The obstacle is only destroyed at the end of the frame, so its reward can still be read.
+        if (moneyCounter != null && obstacle != null)
+        {
+            moneyCounter.AddCoins(obstacle.reward);
+        }
+    }
+}
