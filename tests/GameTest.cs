@@ -1,0 +1,63 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using AppodealAds.Unity.Api;
+using UnityEngine;
+using UnityEngine.Analytics;
+using UnityEngine.Purchasing;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+[CollectionDefinition("engine", DisableParallelization = true)]
+public class EngineCollection { }
+
+/// <summary>
+/// Every test starts the game as the start does (MainMenu loaded through the same scene builders), from
+/// cleared preferences in a folder of its own, with the game's statics as they were at the first start.
+/// </summary>
+[Collection("engine")]
+public abstract class GameTest : IDisposable
+{
+    static readonly List<(FieldInfo field, object value)> statics = typeof(GamePreferences).Assembly.GetTypes()
+        .Where(t => t.Namespace == null)
+        .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+        .Where(f => !f.IsLiteral && !f.IsInitOnly)
+        .Select(f => (f, f.GetValue(null))).ToList();
+
+    readonly string dataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        foreach (var (field, value) in statics) field.SetValue(null, value);
+        UnityPurchasing.ResetForTests();
+        Appodeal.ResetForTests();
+        Analytics.events.Clear();
+        Host.Reset(dataPath);
+        Scenes.Register();
+        SceneManager.LoadScene("MainMenu");
+        Frames(2);
+    }
+
+    public void Dispose()
+    {
+        Host.Reset(dataPath);
+        if (Directory.Exists(dataPath)) Directory.Delete(dataPath, true);
+    }
+
+    protected static void Frames(int count) => Host.Frames(count);
+    protected static string Scene => SceneManager.GetActiveScene().name;
+    protected static GameObject Find(string path) => Host.Find(path) ?? throw new ArgumentException("no active object at " + path);
+    protected static T Get<T>(string path) => Find(path).GetComponent<T>();
+    protected static string Text(string path) => Get<Text>(path).text;
+    protected static string ScreenText => Program.Screen();
+
+    /// <summary>Taps the active button at the path, then lets the frames run.</summary>
+    protected static void Tap(string path, int frames = 30)
+    {
+        Host.Click(Get<Button>(path));
+        Frames(frames);
+    }
+}
