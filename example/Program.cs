@@ -42,6 +42,7 @@ public static class Program
             case "click": case "press": case "release":
                 var button = Find(a[1])?.GetComponent<Button>();
                 if (button == null) return "no active button at " + a[1];
+                if (!Host.Tappable(button)) return a[1] + " is not tappable now";
                 if (a[0] == "click") Host.Click(button);
                 else if (a[0] == "press") button.onPointerDown.Invoke();
                 else button.onPointerUp.Invoke();

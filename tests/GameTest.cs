@@ -31,14 +31,33 @@ public abstract class GameTest : IDisposable
 
     protected GameTest()
     {
-        foreach (var (field, value) in statics) field.SetValue(null, value);
         UnityPurchasing.ResetForTests();
         Appodeal.ResetForTests();
         Analytics.events.Clear();
+        Restart();
+    }
+
+    /// <summary>Starts the program again on the same saved preferences.</summary>
+    protected void Restart()
+    {
+        foreach (var (field, value) in statics) field.SetValue(null, value);
         Host.Reset(dataPath);
         Scenes.Register();
         SceneManager.LoadScene("MainMenu");
         Frames(2);
+    }
+
+    /// <summary>Saved progress: the last station opened and the missions done in each station.</summary>
+    protected static void Progress(params int[] missionsDone)
+    {
+        GamePreferences.preferences.SaveCurrentStationUnlocked(missionsDone.Length - 1);
+        for (int i = 0; i < missionsDone.Length; i++) GamePreferences.preferences.SaveStationMissionCompleted(i, missionsDone[i]);
+    }
+
+    protected static void LoadMap()
+    {
+        SceneManager.LoadScene("Map");
+        Frames(30);
     }
 
     public void Dispose()

@@ -12,15 +12,8 @@ namespace UnityEngine.Purchasing
 {
     public static class UnityPurchasing
     {
-        // Price shown for each product; products not listed get DefaultPrice.
-        private static readonly Dictionary<string, string> prices = new Dictionary<string, string>
-        {
-            { "com.ixratia.railroadmadness.gems_pack_1", "$0.99" },
-            { "com.ixratia.railroadmadness.gems_pack_2", "$1.99" },
-            { "com.ixratia.railroadmadness.gems_pack_3", "$4.99" },
-            { "com.ixratia.railroadmadness.gems_pack_4", "$9.99" }
-        };
-        private const string DefaultPrice = "$0.99";
+        // The stand-in's own price list, in the order the products are added; later ones take the last.
+        private static readonly string[] prices = { "$0.99", "$1.99", "$4.99", "$9.99" };
 
         // Test-only state. Set only through the *ForTests methods below.
         private static bool payNextPurchase;
@@ -49,13 +42,8 @@ namespace UnityEngine.Purchasing
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
             StoreController controller = new StoreController(listener);
-            foreach (ProductDefinition definition in builder.products)
-            {
-                string price;
-                if (!prices.TryGetValue(definition.id, out price))
-                    price = DefaultPrice;
-                controller.products.Add(new Product(definition, new ProductMetadata(price)));
-            }
+            for (int i = 0; i < builder.products.Count; i++)
+                controller.products.Add(new Product(builder.products[i], new ProductMetadata(prices[Math.Min(i, prices.Length - 1)])));
 
             listener.OnInitialized(controller, new ExtensionProvider());
 

@@ -53,6 +53,7 @@ namespace UnityEngine
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
+            isPrefab = Host.CreatingPrefab;
             transform = types.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
             transform.gameObject = this;
             components.Add(transform);
@@ -61,7 +62,7 @@ namespace UnityEngine
         }
 
         public bool activeSelf => active;
-        public bool activeInHierarchy => active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => active && !destroyed && !isPrefab && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {

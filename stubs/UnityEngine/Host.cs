@@ -33,8 +33,8 @@ namespace UnityEngine
         /// <summary>Clears every object, static of the engine and key, and points PlayerPrefs at a folder.</summary>
         public static void Reset(string dataPath)
         {
-            foreach (var g in objects.ToList()) DestroyNow(g);
-            objects.Clear(); behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); loads.Clear();
+            foreach (var g in objects.Where(g => !g.isPrefab && g.transform.parent == null).ToList()) DestroyNow(g);
+            behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); loads.Clear();
             guiLabels.Clear(); openedUrls.Clear(); pendingScene = null; inFrame = false; deferAwake = 0;
             Time.Reset(); Input.Reset(); Random.InitState(1);
             Application.persistentDataPath = dataPath;
@@ -57,7 +57,7 @@ namespace UnityEngine
 
         internal static void LoadNow(string name)
         {
-            foreach (var g in objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) DestroyNow(g);
+            foreach (var g in objects.Where(g => g.transform.parent == null && !g.keepOnLoad && !g.isPrefab).ToList()) DestroyNow(g);
             activeScene = name;
             deferAwake++;
             try { scenes[name](); } finally { deferAwake--; }
@@ -340,13 +340,20 @@ namespace UnityEngine
         public static void PressKey(KeyCode key) => Input.Press(key);
         public static void ReleaseKey(KeyCode key) => Input.Release(key);
 
-        /// <summary>A tap on a button: pointer down, pointer up, then its click list if it is interactable.</summary>
-        public static void Click(Button button)
+        /// <summary>
+        /// A tap on a button: pointer down, pointer up, then its click list if it is interactable. A canvas
+        /// group above it that is not interactable or lets taps through stops the tap (false).
+        /// </summary>
+        public static bool Click(Button button)
         {
+            if (!Tappable(button)) return false;
             button.onPointerDown.Invoke();
             button.onPointerUp.Invoke();
             if (button.interactable) button.onClick.Invoke();
+            return true;
         }
+
+        public static bool Tappable(Button button) => button.GetComponentsInParent<CanvasGroup>().All(g => g.interactable && g.blocksRaycasts);
 
         /// <summary>Finds an active object by hierarchy path ("Canvas/Dialog/OK").</summary>
         public static GameObject Find(string path)

@@ -37,6 +37,8 @@ namespace UnityEngine
     {
         public float length = 0.25f;
         public string endEvent;
+        /// <summary>The clip's animated values, applied when its state plays.</summary>
+        public System.Action<GameObject> sample;
     }
 
     public struct AnimatorClipInfo
@@ -52,14 +54,21 @@ namespace UnityEngine
         public Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
         public AnimatorUpdateMode updateMode;
         public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public void SetBool(string parameter, bool value) => bools[parameter] = value;
+        /// <summary>The controller's transitions: the state entered when a bool parameter turns true.</summary>
+        public readonly Dictionary<string, string> transitions = new Dictionary<string, string>();
+        public void SetBool(string parameter, bool value)
+        {
+            bool was = GetBool(parameter);
+            bools[parameter] = value;
+            if (value && !was && transitions.TryGetValue(parameter, out string target)) Play(target);
+        }
         public bool GetBool(string parameter) => bools.TryGetValue(parameter, out bool value) && value;
         public string state { get; private set; }
         AnimationClip current;
         float elapsed;
         bool ended = true;
 
-        public void SetClip(string stateName, float length, string endEvent = null) =>
+        public AnimationClip SetClip(string stateName, float length, string endEvent = null) =>
             clips[stateName] = new AnimationClip { name = stateName, length = length, endEvent = endEvent };
 
         public void Play(string stateName)
@@ -68,6 +77,7 @@ namespace UnityEngine
             if (!clips.TryGetValue(stateName, out current)) clips[stateName] = current = new AnimationClip { name = stateName };
             elapsed = 0;
             ended = false;
+            current.sample?.Invoke(gameObject);
         }
 
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>

@@ -62,7 +62,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "game-data");
+        public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "game-data");
         public static string version = "1.0";
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate;
