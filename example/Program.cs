@@ -27,7 +27,7 @@ public static class Program
     }
 
     const string Help = "commands: frames N | key NAME down|up | click PATH | press PATH | release PATH | buttons | screen | "
-        + "move PATH X Y | push PATH VX VY | send PATH MESSAGE [OTHERPATH] | inspect PATH Component.member";
+        + "move PATH X Y | push PATH VX VY | send PATH MESSAGE [OTHERPATH] | inspect PATH Component.member | call PATH Component.Method";
 
     static string Run(string[] a)
     {
@@ -71,6 +71,13 @@ public static class Program
                 if (value == null) return "no " + parts[0] + " on " + a[1];
                 foreach (string member in parts.Skip(1)) value = Member(value, member);
                 return a[2] + " = " + (value is Array arr ? string.Join(", ", arr.Cast<object>()) : value);
+            case "call":
+                var holder = Find(a[1]);
+                string[] call = a[2].Split('.');
+                var behaviour = holder?.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == call[0]);
+                if (behaviour == null) return "no " + call[0] + " on an active object at " + a[1];
+                Host.Call(behaviour, call[1]);
+                return "called " + a[2] + " on " + a[1];
             default: return "unknown command " + a[0] + "; " + Help;
         }
     }

@@ -94,6 +94,7 @@ public static partial class Scenes
         Add<BoxCollider2D>(flip, c => { c.isTrigger = true; c.size = new Vector2(1.5f, 0.3f); });
         Add<FlippedOverDetector>(flip, f => f.touchableLayers = 1 << LayerMask.NameToLayer("Ground"));
 
+        body.transform.Find("Low Fuel Sound").gameObject.name = "LowFuelSound";
         foreach (var (wheelName, name, x) in new[] { ("Rear Wheel", "Rear", -1.1f), ("Front Wheel", "Front", 1.1f) })
         {
             var wheel = body.transform.Find(wheelName);
@@ -213,7 +214,8 @@ public static partial class Scenes
         // ---- camera: the rig follows and pulls back, the camera inside it shakes ----
         var rig = Obj("CameraRig");
         rig.transform.position = start + new Vector3(3f, 1.5f, -10f);
-        Add<CameraFollower>(rig, f => { f.maxOffsetX = 4f; f.speedScale = 5f; f.delayFactor = 0.1f; f.yDelayFactor = 0.1f; f.positionOffset = new Vector3(3f, 1.5f, 0); });
+        // The follower shows the vehicle at (vehicle − smoothed target): a negative x offset and speed scale put the camera ahead, more so with speed.
+        Add<CameraFollower>(rig, f => { f.maxOffsetX = 6f; f.speedScale = -4f; f.delayFactor = 0.1f; f.yDelayFactor = 0.1f; f.positionOffset = new Vector3(-3f, 1.5f, 0); });
         Add<CameraScaler>(rig, s => { s.minDistanceZ = 10f; s.maxDistanceZ = 20f; s.speedScale = 3.5f; s.delayFactor = 0.05f; });
         var cam = Obj("Camera", rig.transform, "MainCamera");
         Add<Camera>(cam);
@@ -392,7 +394,10 @@ public static partial class Scenes
         extra.SetActive(false);
 
         var finished = Ui("Finished", hud);
-        DialogueAnim(finished);
+        var finishedGroup = Add<CanvasGroup>(finished);
+        var finishedAnim = DialogueAnim(finished);
+        finishedAnim.clips["Show"].sample = g => (finishedGroup.alpha, finishedGroup.interactable, finishedGroup.blocksRaycasts) = (1, true, true);
+        finishedAnim.clips["Hide"].sample = g => (finishedGroup.alpha, finishedGroup.interactable, finishedGroup.blocksRaycasts) = (0, false, false);
         var finishedDialogue = Add<FinishedDialogue>(finished);
         T Result<T>(string name) where T : FinishedState
         {

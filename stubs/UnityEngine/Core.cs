@@ -12,7 +12,8 @@ namespace UnityEngine
     public class Object
     {
         internal bool destroyed;
-        public string name { get; set; }
+        string objectName;
+        public virtual string name { get => objectName; set => objectName = value; }
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
@@ -102,7 +103,8 @@ namespace UnityEngine
     public class Component : Object
     {
         GameObject owner;
-        public GameObject gameObject { get => owner; internal set { owner = value; name = value.name; } }
+        public GameObject gameObject { get => owner; internal set => owner = value; }
+        public override string name { get => gameObject.name; set => gameObject.name = value; }
         public Transform transform => gameObject.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 

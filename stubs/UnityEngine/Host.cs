@@ -21,6 +21,7 @@ namespace UnityEngine
         static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         internal static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
+        static readonly List<(GameObject target, string message, GameObject other)> stays = new List<(GameObject, string, GameObject)>();
         static int deferAwake, creatingPrefab;
         static bool inFrame;
         static string pendingScene;
@@ -34,7 +35,7 @@ namespace UnityEngine
         public static void Reset(string dataPath)
         {
             foreach (var g in objects.Where(g => !g.isPrefab && g.transform.parent == null).ToList()) DestroyNow(g);
-            behaviours.Clear(); coroutines.Clear(); destroyQueue.Clear(); loads.Clear();
+            behaviours.Clear(); coroutines.Clear(); stays.Clear(); destroyQueue.Clear(); loads.Clear();
             guiLabels.Clear(); openedUrls.Clear(); pendingScene = null; inFrame = false; deferAwake = 0;
             Time.Reset(); Input.Reset(); Random.InitState(1);
             Application.persistentDataPath = dataPath;
@@ -188,6 +189,7 @@ namespace UnityEngine
                 {
                     Each("FixedUpdate");
                     Physics2D.Step(Time.fixedDeltaTime);
+                    DeliverStays();
                     Resume(Phase.Fixed);
                     RunStarts();
                 }
@@ -374,6 +376,20 @@ namespace UnityEngine
         /// triggers the other collider, a joint break the joint that held the other body (then removed).
         /// </summary>
         public static void Send(GameObject target, string message, GameObject other)
+        {
+            if (message.EndsWith("Stay2D")) { stays.RemoveAll(s => s.target == target && s.other == other); stays.Add((target, message, other)); }
+            if (message.EndsWith("Exit2D")) stays.RemoveAll(s => s.target == target && s.other == other);
+            Deliver(target, message, other);
+        }
+
+        /// <summary>Touching bodies get their stay message again on every fixed step, until the exit message or until one is gone.</summary>
+        static void DeliverStays()
+        {
+            stays.RemoveAll(s => !s.target || !s.target.activeInHierarchy || (!ReferenceEquals(s.other, null) && (!s.other || !s.other.activeInHierarchy)));
+            foreach (var (target, message, other) in stays.ToList()) Deliver(target, message, other);
+        }
+
+        static void Deliver(GameObject target, string message, GameObject other)
         {
             object arg = null;
             if (message.StartsWith("OnCollision"))

@@ -15,7 +15,13 @@ namespace UnityEngine
         public float gravityScale = 1f;
         public RigidbodyType2D bodyType = RigidbodyType2D.Dynamic;
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public float rotation { get => transform.eulerAngles.z; set => transform.eulerAngles = new Vector3(0, 0, value); }
+        float angle;
+        /// <summary>Degrees, not wrapped: it follows the transform by the shortest turn.</summary>
+        public float rotation
+        {
+            get { angle += ((transform.eulerAngles.z - angle) % 360 + 540) % 360 - 180; return angle; }
+            set { angle = value; transform.eulerAngles = new Vector3(0, 0, value); }
+        }
 
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
             velocity += force / mass * (mode == ForceMode2D.Force ? Time.fixedDeltaTime : 1f);

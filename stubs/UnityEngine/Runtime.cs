@@ -62,7 +62,9 @@ namespace UnityEngine
 
     public static class Application
     {
-        public static string persistentDataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "game-data");
+        static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify), "game-data");
+        /// <summary>As the engine's, the folder exists whenever the path is read.</summary>
+        public static string persistentDataPath { get { Directory.CreateDirectory(dataPath); return dataPath; } set => dataPath = value; }
         public static string version = "1.0";
         public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate;
