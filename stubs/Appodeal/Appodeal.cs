@@ -169,11 +169,6 @@ namespace AppodealAds.Unity.Api
             return isLoaded(adTypes);
         }
 
-        public static bool show(int adTypes)
-        {
-            return show(adTypes, "default");
-        }
-
         public static bool show(int adTypes, string placement)
         {
             if (adTypes == INTERSTITIAL && isLoaded(INTERSTITIAL))

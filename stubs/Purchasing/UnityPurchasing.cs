@@ -6,6 +6,7 @@
 // PayNextPurchaseForTests() first. Nothing else makes it pay.
 
 using System;
+using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
@@ -39,8 +40,18 @@ namespace UnityEngine.Purchasing
             unconsumedPurchases.Clear();
         }
 
+        /// <summary>Seconds of real time the store takes to answer, as a store does.</summary>
+        public const float ConnectSeconds = 1f;
+
+        // The answer comes later, on the main thread, as the store's does.
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
+            UnityMainThreadDispatcher.Instance().Enqueue(Connect(listener, builder));
+        }
+
+        private static IEnumerator Connect(IStoreListener listener, ConfigurationBuilder builder)
+        {
+            yield return new WaitForSecondsRealtime(ConnectSeconds);
             StoreController controller = new StoreController(listener);
             for (int i = 0; i < builder.products.Count; i++)
                 controller.products.Add(new Product(builder.products[i], new ProductMetadata(prices[Math.Min(i, prices.Length - 1)])));
