@@ -107,8 +107,7 @@ public static partial class Scenes
             });
             var suspension = Obj(name + "Suspension", body.transform);
             suspension.transform.localPosition = new Vector3(x, -0.1f);
-            suspension.transform.localScale = new Vector3(0.15f, 0.8f, 1);
-            Add<SpriteRenderer>(suspension, s => s.sprite = Blank);
+            Add<SpriteRenderer>(suspension, s => s.sprite = new Sprite { name = "suspension", size = new Vector2(0.15f, 0.8f) });
             Add<Suspension>(suspension, s => s.wheelTransform = wheel);
         }
         return body;

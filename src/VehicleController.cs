@@ -25,10 +25,13 @@ public class VehicleController : MonoBehaviour
 	}
 	
 	// Update is called once per frame
-	void FixedUpdate ()
+	void Update ()
 	{
 		KeyboardListener ();
+	}
 
+	void FixedUpdate ()
+	{
 		UpdateMotionState ();
 	}
 
