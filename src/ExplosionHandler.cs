@@ -19,20 +19,7 @@ public class ExplosionHandler : MonoBehaviour
     // Taken while still a child: DestroySelf detaches the explosion before calling it.
     private void Awake()
     {
-        FindOwner();
-    }
-
-    private void Start()
-    {
-        FindOwner();
-    }
-
-    private void FindOwner()
-    {
-        if (owner == null)
-        {
-            owner = GetComponentInParent<DestructibleBase>();
-        }
+        owner = GetComponentInParent<DestructibleBase>();
     }
 
     public void PerformExplosion()

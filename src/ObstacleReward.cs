@@ -14,26 +14,11 @@ public class ObstacleReward : MonoBehaviour
 
     private DestructibleObstacle obstacle;
 
-    private bool isInitialized;
-
     // The obstacle is found while this is still its child: DestroySelf detaches the reward before
     // calling Initialize. Its reward is read only then, so a value set after load still counts.
     private void Awake()
     {
-        FindObstacle();
-    }
-
-    private void Start()
-    {
-        FindObstacle();
-    }
-
-    private void FindObstacle()
-    {
-        if (obstacle == null)
-        {
-            obstacle = GetComponentInParent<DestructibleObstacle>();
-        }
+        obstacle = GetComponentInParent<DestructibleObstacle>();
     }
 
     /// <summary>
@@ -41,24 +26,9 @@ public class ObstacleReward : MonoBehaviour
     /// </summary>
     public void Initialize()
     {
-        if (isInitialized)
-        {
-            return;
-        }
-
-        isInitialized = true;
-
-        FindObstacle();
-
-        if (boxTask != null)
-        {
-            boxTask.BoxDestroyed();
-        }
+        boxTask.BoxDestroyed();
 
         // The obstacle is only destroyed at the end of the frame, so its reward can still be read.
-        if (moneyCounter != null && obstacle != null)
-        {
-            moneyCounter.AddCoins(obstacle.reward);
-        }
+        moneyCounter.AddCoins(obstacle.reward);
     }
 }
