@@ -21,12 +21,6 @@ public class Indestructible : MonoBehaviour, IPhysics
                 body = GetComponent<Rigidbody2D>();
             }
 
-            // Without a body there is nothing to hit with.
-            if (body == null)
-            {
-                return Vector2.zero;
-            }
-
             return body.velocity * body.mass;
         }
     }
