@@ -22,7 +22,7 @@ public static class Program
         {
             if (line.Trim() == "" || line.TrimStart().StartsWith("#")) continue;
             try { Console.WriteLine(Run(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries))); }
-            catch (Exception e) { Console.WriteLine("error: " + (e is TargetInvocationException t ? t.InnerException : e)); }
+            catch (Exception e) { Console.WriteLine("error: " + (e is TargetInvocationException t ? t.InnerException : e).Message); }
         }
     }
 
@@ -36,7 +36,7 @@ public static class Program
             case "help": return Help;
             case "frames": Host.Frames(int.Parse(a[1])); return "ran " + a[1] + " frames, scene " + SceneManager.GetActiveScene().name;
             case "key":
-                var key = Enum.Parse<KeyCode>(a[1]);
+                if (!Enum.TryParse(a[1], out KeyCode key)) return "unknown key " + a[1];
                 if (a[2] == "down") Host.PressKey(key); else Host.ReleaseKey(key);
                 return "key " + a[1] + " " + a[2];
             case "click": case "press": case "release":
