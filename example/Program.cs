@@ -48,7 +48,7 @@ public static class Program
                 else button.onPointerUp.Invoke();
                 return a[0] + " " + a[1];
             case "buttons":
-                return string.Join("\n", Host.ActiveObjects().Where(g => g.GetComponent<Button>() != null).Select(Host.PathOf));
+                return string.Join("\n", Host.ActiveObjects().Where(g => g.GetComponent<Button>() != null && Host.Tappable(g.GetComponent<Button>())).Select(Host.PathOf));
             case "screen": return Screen();
             case "move": case "push":
                 var body = Find(a[1]);
@@ -101,7 +101,8 @@ public static class Program
     /// <summary>Looking at the screen: the scene, every active text with its path, the GUI labels.</summary>
     public static string Screen()
     {
-        var lines = Host.ActiveObjects().Where(g => g.GetComponent<Text>() != null && g.GetComponent<Text>().enabled)
+        var lines = Host.ActiveObjects().Where(g => g.GetComponent<Text>() != null && g.GetComponent<Text>().enabled
+                && g.transform.GetComponentsInParent<CanvasGroup>().All(c => c.alpha > 0))
             .Select(g => Host.PathOf(g) + ": " + g.GetComponent<Text>().text);
         return "scene " + SceneManager.GetActiveScene().name + "\n" + string.Join("\n", lines.Concat(Host.guiLabels.Select(l => "GUI: " + l)));
     }

@@ -393,10 +393,7 @@ public static partial class Scenes
         extra.SetActive(false);
 
         var finished = Ui("Finished", hud);
-        var finishedGroup = Add<CanvasGroup>(finished);
-        var finishedAnim = DialogueAnim(finished);
-        finishedAnim.clips["Show"].sample = g => (finishedGroup.alpha, finishedGroup.interactable, finishedGroup.blocksRaycasts) = (1, true, true);
-        finishedAnim.clips["Hide"].sample = g => (finishedGroup.alpha, finishedGroup.interactable, finishedGroup.blocksRaycasts) = (0, false, false);
+        DialogueAnim(finished);
         var finishedDialogue = Add<FinishedDialogue>(finished);
         T Result<T>(string name) where T : FinishedState
         {

@@ -90,9 +90,20 @@ public static partial class Scenes
         return a;
     }
 
-    /// <summary>The dialogue animations every dialogue of the game has.</summary>
-    static Animator DialogueAnim(GameObject g) =>
-        Anim(g, ("Show", 0.3f), ("Hide", 0.3f), ("Fly Up", 0.3f), ("Fly Down", 0.3f));
+    /// <summary>
+    /// The animations every dialogue of the game has, hidden until shown: Show and Fly Down bring it in,
+    /// Hide and Fly Up take it away (their keyframes set its canvas group's alpha and taps).
+    /// </summary>
+    static Animator DialogueAnim(GameObject g)
+    {
+        var group = g.GetComponent<CanvasGroup>() ?? g.AddComponent<CanvasGroup>();
+        void Set(bool shown) => (group.alpha, group.interactable) = (shown ? 1 : 0, shown);
+        Set(false);
+        var a = g.AddComponent<Animator>();
+        foreach (string state in new[] { "Show", "Fly Down" }) a.SetClip(state, 0.3f).sample = _ => Set(true);
+        foreach (string state in new[] { "Hide", "Fly Up" }) a.SetClip(state, 0.3f).sample = _ => Set(false);
+        return a;
+    }
 
     /// <summary>
     /// The fade screen every scene has: tagged "Fade Screen", it reveals on start and its FadeScreen clip
