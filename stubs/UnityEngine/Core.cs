@@ -70,8 +70,7 @@ namespace UnityEngine
             if (active == value) return;
             bool was = activeInHierarchy;
             active = value;
-            if (!was && activeInHierarchy) Host.Activate(this);
-            else if (was && !activeInHierarchy) Host.Deactivate(this);
+            Host.ActiveChanged(this, was);
         }
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -153,8 +152,7 @@ namespace UnityEngine
             parentTransform = newParent;
             newParent?.children.Add(this);
             if (worldPositionStays) { position = pos; rotation = rot; }
-            if (!was && gameObject.activeInHierarchy) Host.Activate(gameObject);
-            else if (was && !gameObject.activeInHierarchy) Host.Deactivate(gameObject);
+            Host.ActiveChanged(gameObject, was);
         }
 
         public Vector3 position

@@ -85,6 +85,13 @@ namespace UnityEngine
             if (deferAwake == 0 && b.gameObject.activeInHierarchy) Wake(m);
         }
 
+        /// <summary>After an object's active flag or parent changed: wakes or enables what became active, disables what went inactive.</summary>
+        internal static void ActiveChanged(GameObject g, bool wasActive)
+        {
+            if (!wasActive && g.activeInHierarchy) Activate(g);
+            else if (wasActive && !g.activeInHierarchy) Deactivate(g);
+        }
+
         internal static void Activate(GameObject g)
         {
             if (deferAwake > 0 || g.isPrefab) return;
