@@ -82,6 +82,24 @@ public abstract class GameTest : IDisposable
     protected static T Get<T>(string path) => Find(path).GetComponent<T>();
     protected static string Text(string path) => Get<Text>(path).text;
     protected static string ScreenText => Program.Screen();
+    protected static bool Shown(string path) => Host.Find(path) != null;
+
+    /// <summary>The other body enters the trigger and stays in it (the solver's contact, every physics step).</summary>
+    protected static void Stay(GameObject target, GameObject other)
+    {
+        Host.Send(target, "OnTriggerEnter2D", other);
+        Host.Send(target, "OnTriggerStay2D", other);
+    }
+
+    /// <summary>The vehicle reaches the finish mark and drives through its trigger.</summary>
+    protected static void CrossFinish()
+    {
+        var vehicle = Find("Vehicle").transform;
+        vehicle.position = new Vector3(Find("Level/Finish").transform.position.x, vehicle.position.y);
+        Frames(1);
+        Host.Send(Find("Level/Finish"), "OnTriggerEnter2D", vehicle.gameObject);
+        Frames(90);
+    }
 
     /// <summary>Taps the active button at the path, then lets the frames run.</summary>
     protected static void Tap(string path, int frames = 30)

@@ -10,7 +10,6 @@ using Xunit;
 public class GarageTests : GameTest
 {
     static GamePreferences P => GamePreferences.preferences;
-    static bool Shown(string path) => Host.Find(path) != null;
     static float Width(string bar) => Get<RectTransform>("Canvas/Board/" + bar).offsetMax.x;
 
     /// <summary>Opens the garage with this much money saved.</summary>
@@ -37,16 +36,10 @@ public class GarageTests : GameTest
         Assert.Equal("Station-1", Scene);
     }
 
-    static void CrossFinish()
-    {
-        Host.Send(Find("Level/Finish"), "OnTriggerEnter2D", Find("Vehicle/FrontWheel"));
-        Frames(60);
-    }
-
     static void Trapped()
     {
-        for (int i = 0; i < 320; i++) { Host.Send(Find("Level/Trap"), "OnTriggerStay2D", Find("Vehicle/FrontWheel")); Frames(1); }
-        Frames(120);
+        Stay(Find("Level/Trap"), Find("Vehicle/FrontWheel"));
+        Frames(440);
     }
 
     [Fact]

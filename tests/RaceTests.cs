@@ -16,17 +16,10 @@ public class RaceTests : GameTest
     static void Push(float vx) => Body.velocity = new Vector2(vx, 0);
     static void Move(float x) => Vehicle.transform.position = new Vector3(x, Vehicle.transform.position.y);
     static float Angle(string hand) => (Find("HUD/" + hand + "/Hand").transform.eulerAngles.z + 180) % 360 - 180;
-    static bool Shown(string path) => Host.Find(path) != null;
     static string Icon => Get<Image>("HUD/Controls/Boost/Icon").sprite.name;
     static string Tank => Hud("Controls/Boost/Remainder");
     static string Hud(string path) => Text("HUD/" + path);
     static AudioSource Sound(string path) => Find("Vehicle/" + path).GetComponent<AudioSource>();
-
-    static void Stay(GameObject target, GameObject other)
-    {
-        Host.Send(target, "OnTriggerEnter2D", other);
-        Host.Send(target, "OnTriggerStay2D", other);
-    }
 
     // The vehicle hits the first crate hard enough to break it.
     static void HitCrate()
@@ -36,14 +29,6 @@ public class RaceTests : GameTest
         Frames(5);
     }
 
-    // The vehicle reaches the finish mark and drives through its trigger.
-    static void CrossFinish()
-    {
-        Move(Find("Level/Finish").transform.position.x);
-        Frames(1);
-        Host.Send(Find("Level/Finish"), "OnTriggerEnter2D", Vehicle);
-        Frames(90);
-    }
 
     // ---- J12 Drive ----
     [Fact]
