@@ -193,6 +193,7 @@ public class GarageVehicleLocked : MonoBehaviour {
 
 	public void OnVehiclePurchasePerformed() {
 		HideVehicleLock();
+		isPreviousVehicleLocked = false;
 		UISoundEffectController.instance.PlayPurchaseSound();
 
 		// The flag is set in memory before saving and before the upgrade manager and loader are

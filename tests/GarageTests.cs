@@ -116,6 +116,11 @@ public class GarageTests : GameTest
         Assert.False(Shown("Showroom/Fence1"));
         Assert.True(Shown("Canvas/Choose"));
         Assert.False(Shown("Canvas/UnlockDialogue"));
+        Next();
+        Assert.Equal("150", Text("Canvas/VehicleLock/Sign/Price"));
+        Assert.True(Shown("Canvas/VehicleLock/Unlock"));
+        Assert.False(Shown("Canvas/Choose"));
+        Tap("Canvas/Arrows/Left", 90);
 
         Restart();
         Garage(500, 0, vehicle: 1);
