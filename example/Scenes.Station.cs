@@ -36,7 +36,7 @@ public static partial class Scenes
     static GameObject groundSegmentPrefab;
 
     /// <summary>The three play-scene vehicles (built once, kept outside every scene).</summary>
-    static GameObject[] VehiclePrefabs()
+    public static GameObject[] VehiclePrefabs()
     {
         if (vehiclePrefabs == null || vehiclePrefabs.Any(p => !p))
         {
@@ -207,8 +207,9 @@ public static partial class Scenes
 
         // ---- the vehicle shown in the garage, at the start ----
         var start = new Vector3(0, GroundHeight(0) + 1.1f);
-        var vehicle = Object.Instantiate(GamePreferences.preferences.selectedVehicle ?? VehiclePrefabs()[GamePreferences.preferences.GetSelectedVehicleIndex()], start, Quaternion.identity);
-        vehicle.name = "Vehicle";
+        var vehicleStart = Obj("VehicleStart");
+        vehicleStart.transform.position = start;
+        Add<SelectedVehicleSpawner>(vehicleStart);
 
         // ---- camera: the rig follows and pulls back, the camera inside it shakes ----
         var rig = Obj("CameraRig");

@@ -60,9 +60,10 @@ public abstract class GameTest : IDisposable
         Frames(30);
     }
 
-    /// <summary>Starts a race as the map and garage set it (mission 1 of the station), through the async load.</summary>
+    /// <summary>Starts a race as the map and garage set it (mission 1 of the station), with the first vehicle, through the async load.</summary>
     protected static void StartRace(StationManager.MissionEntry.MissionType type, int obstacles = 0, int seconds = 0, int payout = 200, int station = 1)
     {
+        GamePreferences.preferences.selectedVehicle = Scenes.VehiclePrefabs()[0];
         StationManager.SELECTED_STATION = station;
         StationManager.SELECTED_MISSION = 1;
         StationManager.selectedMission = new StationManager.MissionEntry { missionType = type, payout = payout, obstaclesCount = obstacles, timeLimit = seconds };

@@ -310,6 +310,10 @@ public class GarageTests : GameTest
         Assert.Equal("JEEP", P.selectedVehicle.GetComponent<VehicleMeta>().vehicleName);
         Assert.Equal("JEEP", Get<VehicleMeta>("Vehicle").vehicleName);
         Assert.Equal(2, VehicleBooster.boostersCount);
+        Trapped();
+        Tap("HUD/Finished/Failed/Restart");
+        Tap("HUD/ExtraBoost/Skip", 120);
+        Assert.Equal("JEEP", Get<VehicleMeta>("Vehicle").vehicleName);
     }
 
     [Fact]
