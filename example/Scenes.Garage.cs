@@ -301,9 +301,8 @@ public static partial class Scenes
 
         // The interstitial panel, shown after failed runs.
         var ad = Ui("Interstitial", canvas);
-        Anim(ad, ("Show", 0.3f), ("Hide", 0.3f));
-        var interstitial = Add<InterstitialAdController>(ad);
-        Btn(ad.transform, "Close", interstitial.OnHidePressed);
+        DialogueAnim(ad);
+        Btn(ad.transform, "Close", Add<InterstitialAdController>(ad).OnHidePressed);
 
         FadeScreen(canvas);
     }
