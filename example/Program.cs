@@ -77,10 +77,7 @@ public static class Program
                 string[] call = a[2].Split('.');
                 var behaviour = holder?.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().Name == call[0]);
                 if (behaviour == null) return "no " + call[0] + " on an active object at " + a[1];
-                bool found = false;
-                for (Type t = behaviour.GetType(); t != null && !found; t = t.BaseType)
-                    found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(m => m.Name == call[1]);
-                if (!found) return "no method " + call[1] + " on " + call[0];
+                if (Host.Message(behaviour.GetType(), call[1]) == null) return "no method " + call[1] + " on " + call[0];
                 Host.Call(behaviour, call[1]);
                 return "called " + a[2] + " on " + a[1];
             default: return "unknown command " + a[0] + "; " + Help;

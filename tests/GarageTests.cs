@@ -120,7 +120,6 @@ public class GarageTests : GameTest
         Assert.Equal("150", Text("Canvas/VehicleLock/Sign/Price"));
         Assert.True(Shown("Canvas/VehicleLock/Unlock"));
         Assert.False(Shown("Canvas/Choose"));
-        Tap("Canvas/Arrows/Left", 90);
 
         Restart();
         Garage(500, 0, vehicle: 1);

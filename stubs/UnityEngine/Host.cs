@@ -114,10 +114,9 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> Subtree(GameObject g) =>
             new[] { g }.Concat(g.transform.children.ToList().SelectMany(c => Subtree(c.gameObject)));
 
-        /// <summary>Calls a message by name on one behaviour, private ones included; an IEnumerator result runs as a coroutine.</summary>
-        public static object Call(MonoBehaviour b, string name, object arg = null)
+        /// <summary>The method a message by name calls on a behaviour of this type (private ones included), or null.</summary>
+        public static MethodInfo Message(Type type, string name)
         {
-            Type type = b.GetType();
             if (!methods.TryGetValue((type, name), out MethodInfo m))
             {
                 for (Type t = type; t != null && m == null; t = t.BaseType)
@@ -125,6 +124,13 @@ namespace UnityEngine
                         .FirstOrDefault(x => x.Name == name && x.GetParameters().Length <= 1);
                 methods[(type, name)] = m;
             }
+            return m;
+        }
+
+        /// <summary>Calls a message by name on one behaviour, private ones included; an IEnumerator result runs as a coroutine.</summary>
+        public static object Call(MonoBehaviour b, string name, object arg = null)
+        {
+            MethodInfo m = Message(b.GetType(), name);
             if (m == null) return null;
             object result;
             try { result = m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg }); }
