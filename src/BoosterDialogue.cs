@@ -48,6 +48,7 @@ public class BoosterDialogue : MonoBehaviour
         if (flyUp)
         {
             GetComponent<Animator>().Play("Fly Up");
+            yield return null;
             // Waits for the length of the clip now playing on layer 0, so the object is disabled
             // only after the animation has run.
             yield return new WaitForSeconds(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);
@@ -62,6 +63,7 @@ public class BoosterDialogue : MonoBehaviour
         else
         {
             GetComponent<Animator>().Play("Hide");
+            yield return null;
             yield return new WaitForSeconds(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);
             gameObject.SetActive(false);
         }

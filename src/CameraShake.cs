@@ -8,6 +8,7 @@ public class CameraShake : MonoBehaviour {
 
     // for temp use
     private bool isBoosterPressed;
+    private Coroutine boosterShake;
 
     // for temp use
     private float explosionShakeDuration = 0.75f;
@@ -82,8 +83,10 @@ public class CameraShake : MonoBehaviour {
     public void OnBoosterPressed()
     {
         isBoosterPressed = true;
-        // Each press starts a new coroutine; the loop runs until release clears the flag.
-        StartCoroutine(BoosterShake());
+        // Each press starts a new coroutine, stopping the last one so two loops never run together;
+        // the loop runs until release clears the flag.
+        if (boosterShake != null) StopCoroutine(boosterShake);
+        boosterShake = StartCoroutine(BoosterShake());
     }
 
     //on booster released

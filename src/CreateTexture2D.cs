@@ -44,6 +44,7 @@ public class CreateTexture2D : MonoBehaviour {
         texture.Apply();
 
         byte[] data = texture.EncodeToPNG();
+        Destroy(texture);
 
         string position = Application.persistentDataPath + "/screenshot.png";
 

@@ -46,7 +46,8 @@ public class CreditsDialogue : MonoBehaviour {
 
         GetComponent<Animator>().Play("Hide");
 
-        // Waits for the clip currently playing on layer 0, taken to be "Hide".
+        // "Hide" starts at the animator's next update; its clip is read and waited for after that.
+        yield return null;
         yield return new WaitForSeconds(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);
         gameObject.SetActive(false);
         

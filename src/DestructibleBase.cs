@@ -60,7 +60,11 @@ public class DestructibleBase : Indestructible {
     private void PerformCollisionCheck (Collision2D collision) {
         Vector2 internalImpulse = Impulse;
         Vector2 externalImpulse = Vector2.zero;
+        List<Collider2D> counted = new List<Collider2D> ();
         foreach (ContactPoint2D cp in collision.contacts) {
+            // A collider touching at several points is counted once.
+            if (counted.Contains (cp.collider)) continue;
+            counted.Add (cp.collider);
             // Colliders without IPhysics add nothing to the external impulse.
             if (cp.collider.GetComponent (typeof (IPhysics)) as IPhysics != null) {
                 externalImpulse += ((IPhysics) cp.collider.GetComponent (typeof (IPhysics))).Impulse;

@@ -22,8 +22,7 @@ public class DistanceTask : MonoBehaviour {
     {
         finishMarkPosition = GameObject.FindGameObjectWithTag("Finish Mark").transform;
         vehiclePosition = GameObject.FindGameObjectWithTag("Vehicle").transform;
-        // The minus one lets the first frame's rounding count as no movement yet.
-        remainingDistanceAtStart = Mathf.RoundToInt(finishMarkPosition.position.x - vehiclePosition.position.x) - 1;
+        remainingDistanceAtStart = Mathf.RoundToInt(finishMarkPosition.position.x - vehiclePosition.position.x);
         remainingDistance = remainingDistanceAtStart;
         distanceRemainingText = GetComponentInChildren<Text>();
     }
@@ -48,8 +47,9 @@ public class DistanceTask : MonoBehaviour {
             SetText(remainingDistance);
         }
 
-        // Fires once, the first time remaining distance drops below the start value.
-        if(!hasVehicleMoved && remainingDistance < remainingDistanceAtStart)
+        // Fires once, the first time remaining distance drops below the start value less one, so
+        // the first frame's rounding counts as no movement yet.
+        if(!hasVehicleMoved && remainingDistance < remainingDistanceAtStart - 1)
         {
             hasVehicleMoved = true;
             VehicleHasMoved();

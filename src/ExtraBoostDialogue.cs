@@ -33,6 +33,7 @@ public class ExtraBoostDialogue : MonoBehaviour {
         isHiding = true;
         GetComponent<Animator>().Play("Fly Up");
 
+        yield return null;
         // Realtime wait so closing works while the game is paused by timeScale.
         yield return new WaitForSecondsRealtime(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);
         gameObject.SetActive(false);

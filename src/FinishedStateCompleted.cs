@@ -41,10 +41,11 @@ public class FinishedStateCompleted : FinishedState
 				   " attempts taken: " + attemptsTaken);
 
 			// Completion is stored under the station index minus one, while attempts use the raw
-			// SELECTED_STATION.
-			GamePreferences.preferences.SaveStationMissionCompleted(
-				StationManager.SELECTED_STATION - 1, 
-				StationManager.SELECTED_MISSION);
+			// SELECTED_STATION; like the station, it is never lowered.
+			if (GamePreferences.preferences.GetStationMissionCompleted(StationManager.SELECTED_STATION - 1) < StationManager.SELECTED_MISSION)
+				GamePreferences.preferences.SaveStationMissionCompleted(
+					StationManager.SELECTED_STATION - 1, 
+					StationManager.SELECTED_MISSION);
 		}
 
 		string status = "SUCCESSFULLY";

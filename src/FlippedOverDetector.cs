@@ -50,6 +50,11 @@ public class FlippedOverDetector : MonoBehaviour
 				}
 			}
 		}
+		else if (IsTouchableLayer (collider.gameObject.layer)) 
+		{
+			// Righted or moving while still touching: the next flip needs its own 1.5 s.
+			accum = 0f;
+		}
 
 	}
 
@@ -75,10 +80,10 @@ public class FlippedOverDetector : MonoBehaviour
 
 	bool IsStationaryAndFlipped()
 	{
-		// Rigidbody2D rotation is in degrees and unwrapped, so a value past ±90 counts as upside
-		// down.
+		// Rigidbody2D rotation is in degrees and unwrapped, so it is wrapped to ±180 first; past ±90
+		// counts as upside down.
 		return (vehicleBody.velocity.magnitude < velocityThreshold) &&
-			(vehicleBody.rotation > 90f || vehicleBody.rotation < -90f);
+			Mathf.Abs (Mathf.DeltaAngle (0f, vehicleBody.rotation)) > 90f;
 	}
 
 }

@@ -53,7 +53,7 @@ public class GarageBoardDetailMaxState : MonoBehaviour
         while (elapsedTime < GarageBoardDetailState.ANIMATION_DURATION)
         {
             elapsedTime += Time.deltaTime;
-            var t = elapsedTime / GarageBoardDetailState.ANIMATION_DURATION;
+            var t = Mathf.Clamp01(elapsedTime / GarageBoardDetailState.ANIMATION_DURATION);
             // Smootherstep, 6t^5 - 15t^4 + 10t^3, starting and ending with zero slope; t 0.5 gives
             // 0.5.
             var smootherStep = t * t * t * (t * (6f * t - 15f) + 10f);

@@ -49,12 +49,11 @@ public class GarageBoardDetailState : MonoBehaviour
         while (elapsedTime < ANIMATION_DURATION)
         {
             elapsedTime += Time.deltaTime;
-            var t = elapsedTime / ANIMATION_DURATION;
+            var t = Mathf.Clamp01(elapsedTime / ANIMATION_DURATION);
             var smootherStep = t * t * t * (t * (6f * t - 15f) + 10f);
             var progress = smootherStep;
 
-            // The final frame may overshoot t 1 slightly, so the width can pass the target by a
-            // small amount.
+            // t is clamped, so the final frame ends exactly on the target width.
             tempOffsetMax.x = currentWidth + (desiredWidth - currentWidth) * progress;
             rect.offsetMax = tempOffsetMax;
             yield return null;

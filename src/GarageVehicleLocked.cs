@@ -56,15 +56,18 @@ public class GarageVehicleLocked : MonoBehaviour {
 			// The previous vehicle was locked
 			if (isPreviousVehicleLocked) {
 				// Cancels any pending show, hide or bounce, so an older coroutine cannot set a
-				// stale price or toggle objects after this one starts.
+				// stale price or toggle objects after this one starts; the show and hide below do
+				// the same.
 				StopAllCoroutines();
 				BounceVehicleLock(meta.coinCost, meta.gemCost);
 			}
 			else {
+				StopAllCoroutines();
 				ShowVehicleLock(meta.coinCost, meta.gemCost);
 			}
 		}
 		else if (isPreviousVehicleLocked) {
+			StopAllCoroutines();
 			HideVehicleLock();
 		}
 

@@ -52,6 +52,7 @@ public class GarageVehicleUnlockDialogue : MonoBehaviour, MissingCoinsDialogue.I
 		if (flyUp) GetComponent<Animator>().Play("Fly Up");
 		else GetComponent<Animator>().Play("Hide");
 		
+		yield return null;
 		// Waits for the length of the clip now playing on layer 0. isHiding blocks repeated hide
 		// calls until then.
 		yield return new WaitForSeconds(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);

@@ -77,6 +77,7 @@ public class MissingCoinsDialogue : MonoBehaviour {
 
 		// Show
 		gameObject.SetActive(true);
+		transform.GetChild(0).GetComponent<Image>().raycastTarget = true;
 		GetComponent<Animator>().Play("Show");
 	}
 
@@ -101,6 +102,7 @@ public class MissingCoinsDialogue : MonoBehaviour {
 		if (flyUp) GetComponent<Animator>().Play("Fly Up");
 		else GetComponent<Animator>().Play("Hide");
 		
+		yield return null;
 		// Unscaled time, so the hide finishes even when Time.timeScale is 0.
 		yield return new WaitForSecondsRealtime(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);
 		gameObject.SetActive(false);
@@ -145,6 +147,7 @@ public class MissingCoinsDialogue : MonoBehaviour {
 	/// </summary>
 	public void PurchasedGemsFromShop() {
 		gameObject.SetActive(true);
+		transform.GetChild(0).GetComponent<Image>().raycastTarget = true;
 		GetComponent<Animator>().Play("Fly Down");
 
 		if (callback is UpgradeDialogue) {

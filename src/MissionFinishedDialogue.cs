@@ -45,6 +45,7 @@ public class MissionFinishedDialogue : MonoBehaviour
         isHiding = true;
 
         GetComponent<Animator>().Play("Hide");
+        yield return null;
         yield return new WaitForSecondsRealtime(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);
         gameObject.SetActive(false);
 

@@ -113,6 +113,9 @@ public class PopUpManager : MonoBehaviour {
 
         animator.gameObject.SetActive(true);
 
+        // A just activated animator plays its first state at its next update, so the clip is read
+        // a frame later.
+        yield return null;
         float delay = animator.GetCurrentAnimatorClipInfo(0)[0].clip.length;
         yield return new WaitForSeconds(delay);
 

@@ -39,6 +39,7 @@ public class SettingsDialogue : MonoBehaviour {
         else
             GetComponent<Animator>().Play("Hide");
 
+        yield return null;
         // Waits for the length of the clip now in layer 0 before disabling, so the hide or fly-up
         // animation plays out first; scaled time, so a zero timeScale delays the disable.
         yield return new WaitForSeconds(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);

@@ -51,6 +51,7 @@ public class ShopDialogue : MonoBehaviour {
 		
 		GetComponent<Animator>().Play("Hide");
 		
+		yield return null;
 		yield return new WaitForSecondsRealtime(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);
 		gameObject.SetActive(false);
 		isHiding = false;

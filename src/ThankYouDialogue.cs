@@ -52,6 +52,7 @@ public class ThankYouDialogue : MonoBehaviour
         if (flyUp) {
 
             GetComponent<Animator>().Play("Fly Up");
+            yield return null;
             // Realtime wait so the dialog still closes while the game is paused with timeScale at
             // zero.
             yield return new WaitForSecondsRealtime(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);
@@ -60,6 +61,7 @@ public class ThankYouDialogue : MonoBehaviour
         } else {
 
             GetComponent<Animator>().Play("Hide");
+            yield return null;
             yield return new WaitForSecondsRealtime(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);
             gameObject.SetActive(false);
         }

@@ -16,6 +16,7 @@ public class TimeTask : MonoBehaviour {
     /// Starts paused; the clock runs only after StartCountDown when the vehicle first moves.
     /// </summary>
     bool isPaused = true;
+    bool isStarted;
 
     void Awake() {
         timeRemainingText = GetComponentInChildren<Text>();
@@ -64,6 +65,7 @@ public class TimeTask : MonoBehaviour {
     }
 
     public void StartCountDown() {
+        isStarted = true;
         isPaused = false;
     }
 
@@ -72,7 +74,8 @@ public class TimeTask : MonoBehaviour {
     }
 
     public void Resume() {
-        isPaused = false;
+        // Before the first move the clock stays paused.
+        isPaused = !isStarted;
     }
 
     /// <summary>

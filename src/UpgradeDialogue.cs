@@ -54,6 +54,7 @@ public class UpgradeDialogue : MonoBehaviour, MissingCoinsDialogue.IMissingCoinP
 		if (flyUp) GetComponent<Animator>().Play("Fly Up");
 		else GetComponent<Animator>().Play("Hide");
 		
+		yield return null;
 		yield return new WaitForSeconds(GetComponent<Animator>().GetCurrentAnimatorClipInfo(0)[0].clip.length);
 		gameObject.SetActive(false);
 		isHiding = false;

@@ -85,6 +85,8 @@ public class VehicleFuelController : MonoBehaviour {
 	public void ResetFuel(){
 		durationAccum = 0f;
 		currentFuelRemainder = 1f;
+		isLowFuel = false;
+		lowFuelSource.Stop();
 	}
 
 	public float GetCurrentIndicatorValue(){

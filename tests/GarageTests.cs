@@ -88,6 +88,18 @@ public class GarageTests : GameTest
     }
 
     [Fact]
+    public void LockedUnlockedLockedWithinTheRevealDelayKeepsTheLock()
+    {
+        Garage(0, 0);
+        Next();
+        Tap("Canvas/Arrows/Left", 10);
+        Next();
+        Assert.Equal("JEEP", Text("Canvas/Board/VehicleName"));
+        Assert.True(Shown("Canvas/VehicleLock/Unlock") && Shown("Canvas/VehicleLock/Sign"));
+        Assert.False(Shown("Canvas/Choose"));
+    }
+
+    [Fact]
     public void GarageOpensOnTheSavedLastVehicleWithItsLockAtOnce()
     {
         Garage(0, 0, vehicle: 2);
@@ -387,6 +399,11 @@ public class GarageTests : GameTest
         Race();
         Trapped();
         Tap("HUD/Finished/Failed/Garage", 90);        // checked at 5
+        Assert.Equal(1, Appodeal.shownInterstitials);
+        Race();
+        Trapped();
+        Tap("HUD/Finished/Failed/DoubleCoins");
+        Tap("HUD/Finished/Failed/Garage", 90);        // checked at 6, but the video was watched
         Assert.Equal(1, Appodeal.shownInterstitials);
     }
 }

@@ -157,6 +157,20 @@ public class RaceTests : GameTest
     }
 
     [Fact]
+    public void J14_RefuelAfterTheWarningWarnsAgainOnTheNextLowTank()
+    {
+        StartRace(MissionType.CROSS_THE_FINISH_LINE);
+        var warning = Sound("LowFuelSound");
+        Frames(17 * 60);
+        Assert.True(warning.isPlaying);
+        Vehicle.GetComponent<VehicleFuelController>().ResetFuel();
+        Frames(1);
+        Assert.False(warning.isPlaying);
+        Frames(18 * 60); // 40 s tank: warns past 17.1 s
+        Assert.True(warning.isPlaying);
+    }
+
+    [Fact]
     public void J14_UpgradedTankLastsLongerAndWarnsLater()
     {
         GamePreferences.preferences.SaveFuelUpgradeLevel(10, "vehicle_pickup");
@@ -177,7 +191,7 @@ public class RaceTests : GameTest
     {
         StartRace(MissionType.DESTROY_AND_FINISH_IN_SECONDS, 1, 30);
         Frames(120);
-        Assert.Equal(("379 M", "30 S", "0 / 1"), (Hud("Tasks/Distance/Value"), Hud("Tasks/Time/Value"), Hud("Tasks/Boxes/Value")));
+        Assert.Equal(("380 M", "30 S", "0 / 1"), (Hud("Tasks/Distance/Value"), Hud("Tasks/Time/Value"), Hud("Tasks/Boxes/Value")));
         Assert.Equal(120f, Angle("Speed"), 0.5f);
         Push(10);
         Frames(180);
@@ -199,7 +213,7 @@ public class RaceTests : GameTest
     {
         StartRace(MissionType.CROSS_THE_FINISH_LINE, station: 3);
         void At(float x, string shown) { Move(x); Frames(2); Assert.Equal(shown, Hud("Tasks/Distance/Value")); }
-        At(0, "1.23 KM"); // 1234 m
+        At(0, "1.24 KM"); // 1235 m
         At(45, "1.19 KM");
         At(0, "1.19 KM"); // backing up never raises it
         At(235, "1 KM");
@@ -260,6 +274,7 @@ public class RaceTests : GameTest
     [InlineData(180f, 0f, 96, true)]  // 1.6 s upside down and still
     [InlineData(180f, 2f, 150, false)] // upside down but moving
     [InlineData(80f, 0f, 150, false)] // on its side
+    [InlineData(360f, 0f, 150, false)] // a full turn lands upright
     public void J16_FlippedOverNeedsUpsideDownStillAndOneAndAHalfSeconds(float rotation, float speed, int frames, bool flipped)
     {
         StartRace(MissionType.CROSS_THE_FINISH_LINE);
@@ -279,12 +294,12 @@ public class RaceTests : GameTest
         CrossFinish();
         string Detail(string d, string t) => Hud("Finished/Completed/Board/" + d + "/" + t);
         Assert.Equal("SUCCESSFULLY", Hud("Finished/Completed/Reason"));
-        Assert.Equal(("689 M", "1 034"), (Detail("Distance", "Description"), Detail("Distance", "Coins")));
+        Assert.Equal(("690 M", "1 035"), (Detail("Distance", "Description"), Detail("Distance", "Coins")));
         Assert.Equal(("1 BOXES", "35"), (Detail("Boxes", "Description"), Detail("Boxes", "Coins")));
         Assert.Equal(("FINISHED", "200"), (Detail("Mission", "Description"), Detail("Mission", "Coins")));
-        Assert.Equal(("TOTAL COINS:", "1 269"), (Detail("Total", "Description"), Detail("Total", "Coins")));
+        Assert.Equal(("TOTAL COINS:", "1 270"), (Detail("Total", "Description"), Detail("Total", "Coins")));
         var prefs = GamePreferences.preferences;
-        Assert.Equal((1269, 1, 1, 1), (prefs.GetCoinsEarned(), prefs.GetCurrentStationUnlocked(), prefs.GetStationMissionCompleted(1), prefs.GetMissionAttempts(2, 1)));
+        Assert.Equal((1270, 1, 1, 1), (prefs.GetCoinsEarned(), prefs.GetCurrentStationUnlocked(), prefs.GetStationMissionCompleted(1), prefs.GetMissionAttempts(2, 1)));
         Assert.Equal("MissionCompleted", Analytics.events.Single().name);
         Frames(30);
         Assert.Equal(0f, Time.timeScale, 0.001f);
@@ -305,7 +320,7 @@ public class RaceTests : GameTest
         CrossFinish();
         Assert.Equal(reason, Hud("Finished/Failed/Reason"));
         Assert.Equal(("FAILED", "0"), (Hud("Finished/Failed/Board/Mission/Description"), Hud("Finished/Failed/Board/Mission/Coins")));
-        Assert.Equal(568 + 25 * boxes, GamePreferences.preferences.GetCoinsEarned());
+        Assert.Equal(570 + 25 * boxes, GamePreferences.preferences.GetCoinsEarned());
         var prefs = GamePreferences.preferences;
         Assert.Equal((0, 1), (prefs.GetStationMissionCompleted(0), prefs.GetMissionAttempts(1, 1)));
     }
@@ -317,8 +332,8 @@ public class RaceTests : GameTest
         StartRace(MissionType.CROSS_THE_FINISH_LINE, payout: 200);
         CrossFinish();
         Tap("HUD/Finished/Completed/DoubleCoins");
-        Assert.Equal(("TOTAL COINS (X2):", "1 536"), (Hud("Finished/Completed/Board/Total/Description"), Hud("Finished/Completed/Board/Total/Coins")));
-        Assert.Equal(1536, GamePreferences.preferences.GetCoinsEarned());
+        Assert.Equal(("TOTAL COINS (X2):", "1 540"), (Hud("Finished/Completed/Board/Total/Description"), Hud("Finished/Completed/Board/Total/Coins")));
+        Assert.Equal(1540, GamePreferences.preferences.GetCoinsEarned());
         Assert.False(Shown("HUD/Finished/Completed/DoubleCoins"));
         int gems = int.Parse(Hud("ThankYou/Reward").TrimStart('+'));
         Assert.InRange(gems, 5, 10);

@@ -95,6 +95,7 @@ namespace UnityEngine
         internal static void Activate(GameObject g)
         {
             if (deferAwake > 0 || g.isPrefab) return;
+            foreach (var a in Subtree(g).Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Animator>())) a.Rebind();
             foreach (var b in Subtree(g).Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
             {
                 if (!b.awoken) Wake(b);
@@ -250,7 +251,7 @@ namespace UnityEngine
         {
             var due = destroyQueue.Where(d => d.at <= Time.time).ToList();
             destroyQueue.RemoveAll(d => d.at <= Time.time);
-            foreach (var d in due) if (!d.target.destroyed) { if (d.target is GameObject g) DestroyNow(g); else DestroyNow((Component)d.target); }
+            foreach (var d in due) if (!d.target.destroyed) { if (d.target is GameObject g) DestroyNow(g); else if (d.target is Component c) DestroyNow(c); else d.target.destroyed = true; }
         }
 
         static void DestroyNow(GameObject g)

@@ -48,7 +48,11 @@ namespace UnityEngine
 
     public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
 
-    /// <summary>Plays named states; a state's clip (length and end event) is set by the scene, a plain one otherwise.</summary>
+    /// <summary>
+    /// Plays named states; a state's clip (length and end event) is set by the scene, a plain one otherwise.
+    /// As in the engine, a state played takes effect at the animator's next update, so the clip info read in
+    /// the same frame is still the previous state's, and an animator just activated has no clip info until then.
+    /// </summary>
     public class Animator : Behaviour
     {
         public Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
@@ -64,7 +68,8 @@ namespace UnityEngine
         }
         public bool GetBool(string parameter) => bools.TryGetValue(parameter, out bool value) && value;
         public string state { get; private set; }
-        AnimationClip current;
+        AnimationClip current, previous;
+        int changedFrame = -1;
         float elapsed;
         bool ended = true;
 
@@ -73,6 +78,7 @@ namespace UnityEngine
 
         public void Play(string stateName)
         {
+            if (changedFrame != Time.frameCount) (previous, changedFrame) = (current ?? DefaultClip, Time.frameCount);
             state = stateName;
             if (!clips.TryGetValue(stateName, out current)) clips[stateName] = current = new AnimationClip { name = stateName };
             elapsed = 0;
@@ -80,8 +86,16 @@ namespace UnityEngine
             current.sample?.Invoke(gameObject);
         }
 
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
-            new[] { new AnimatorClipInfo { clip = current ?? new AnimationClip { name = "Default" } } };
+        static readonly AnimationClip DefaultClip = new AnimationClip { name = "Default" };
+
+        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
+        {
+            AnimationClip clip = changedFrame == Time.frameCount ? previous : current ?? DefaultClip;
+            return clip == null ? new AnimatorClipInfo[0] : new[] { new AnimatorClipInfo { clip = clip } };
+        }
+
+        /// <summary>The object became active: the animator is bound anew and evaluated at its next update.</summary>
+        internal void Rebind() => (previous, changedFrame) = (null, Time.frameCount);
 
         internal void Tick()
         {
