@@ -95,8 +95,9 @@ namespace UnityEngine
         internal static void Activate(GameObject g)
         {
             if (deferAwake > 0 || g.isPrefab) return;
-            foreach (var a in Subtree(g).Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<Animator>())) a.Rebind();
-            foreach (var b in Subtree(g).Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
+            var active = Subtree(g).Where(o => o.activeInHierarchy).ToList();
+            foreach (var a in active.SelectMany(o => o.components.OfType<Animator>())) a.Rebind();
+            foreach (var b in active.SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList())
             {
                 if (!b.awoken) Wake(b);
                 else if (b.enabled) Call(b, "OnEnable");
