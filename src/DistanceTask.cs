@@ -61,8 +61,8 @@ public class DistanceTask : MonoBehaviour {
         if(distance >= 1000)
         {
             // Two decimals in kilometres; e.g. 1234 m shows "1.23 KM".
-            float radicalDistance = Mathf.RoundToInt((distance / 1000.0f) * 100) / 100.0f;
-            distanceRemainingText.text = radicalDistance + " KM";
+            float distanceInKilometres = Mathf.RoundToInt((distance / 1000.0f) * 100) / 100.0f;
+            distanceRemainingText.text = distanceInKilometres + " KM";
         }
         else
         {

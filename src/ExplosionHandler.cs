@@ -24,7 +24,7 @@ public class ExplosionHandler : MonoBehaviour
 
     public void PerformExplosion()
     {
-        Vector2 center = (Vector2)transform.position;
+        Vector2 center = transform.position;
 
         foreach (DestructibleBase destructible in FindObjectsOfType<DestructibleBase>())
         {
@@ -34,7 +34,7 @@ public class ExplosionHandler : MonoBehaviour
             }
 
             // Distance to the destructible's pivot, in the 2D plane.
-            if (Vector2.Distance(center, (Vector2)destructible.transform.position) <= radius)
+            if (Vector2.Distance(center, destructible.transform.position) <= radius)
             {
                 destructible.OnExplosionCollision();
             }

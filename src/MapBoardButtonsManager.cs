@@ -46,7 +46,7 @@ public class MapBoardButtonsManager : MonoBehaviour {
 		if (currentMissionIndex == 5) {
 			// Free run uses mission1 with its payout halved and rounded, e.g. 250 becomes 125.
 			StationManager.MissionEntry mission = stationManager.stations[currentStationIndex].mission1;
-			mission.payout = Mathf.RoundToInt((float)mission.payout * 0.5f);
+			mission.payout = Mathf.RoundToInt(mission.payout * 0.5f);
 			StationManager.selectedMission = mission;
 		}
 		else {

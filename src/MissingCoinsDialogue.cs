@@ -46,7 +46,7 @@ public class MissingCoinsDialogue : MonoBehaviour {
 		description.text = "BUY MISSING COINS WITH GEMS?";
 
 		//  Calculate the gem amount
-		gemCost = Mathf.CeilToInt((float)missingCoinsAmount / CONVERSION_RATE);
+		gemCost = Mathf.CeilToInt(missingCoinsAmount / CONVERSION_RATE);
 		// Rounded up: 1800 missing coins / 125 = 14.4, so 15 gems are shown and charged.
 		gemsText.text = gemCost.ToString("#,##0").Replace(",", " ");
 		print("Gems needed: " + gemCost);

@@ -114,7 +114,7 @@ public class StationManager : MonoBehaviour {
             int remainingSeconds = seconds % 60;
             // Example: 125 seconds gives 2 minutes and 5 seconds, shown as "2M 5S"; under a minute
             // only seconds show, so 45 gives "45S".
-            int minutes = (int)((float)seconds / 60);
+            int minutes = seconds / 60;
 
             if (minutes > 0)
                 time = (minutes + "M ");
@@ -129,7 +129,7 @@ public class StationManager : MonoBehaviour {
             string time = string.Empty;
 
             int remainingSeconds = seconds % 60;
-            int minutes = (int)((float)seconds / 60);
+            int minutes = seconds / 60;
 
             if (minutes > 0)
                 time = (minutes + "M ");

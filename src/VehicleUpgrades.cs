@@ -123,7 +123,7 @@ public class VehicleUpgrades : MonoBehaviour {
 		public float GetCurrentStatLevel(int currentUpgradeLevel, int totalUpgradeLevels){
 			// totalUpgradeLevels must be nonzero. With min 2, max 8 and level 3 of 6, the result
 			// is 2 + 6 * 0.5 = 5.
-			float percentage = (float) currentUpgradeLevel / (float) totalUpgradeLevels;
+			float percentage = (float) currentUpgradeLevel / totalUpgradeLevels;
 			float currentStatLevel = minLevel + (maxLevel - minLevel)*percentage;
 			return currentStatLevel;
 		}
